@@ -1,0 +1,8 @@
+namespace Symenex.Reports.Enums
+{
+    public enum ReportOrientation
+    {
+        Portrait,
+        Landscape
+    }
+}

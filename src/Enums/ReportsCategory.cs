@@ -1,0 +1,11 @@
+namespace Symenex.Reports.Enums
+{
+    public enum ReportsCategory
+    {
+        ErrorsDefinedTerms,
+        ErrorsReferences,
+        ErrorsOthers,
+
+        Lists
+    }
+}
