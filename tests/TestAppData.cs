@@ -1,0 +1,24 @@
+using System;
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Symenex.Reports.Tests
+{
+    /// <summary>
+    /// Points the application-data folder (APPDATA on Windows, XDG_CONFIG_HOME under Mono) at a new
+    /// empty temporary folder, so that tests never touch the real user's settings.
+    /// </summary>
+    internal static class TestAppData
+    {
+        public static string UseNewFolder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "Symenex.Reports.Tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            Environment.SetEnvironmentVariable("APPDATA", folder);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder);
+            return folder;
+        }
+    }
+}
