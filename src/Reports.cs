@@ -180,8 +180,8 @@ namespace Symenex.Reports
         #endregion write report parts
 
         #region start print application
-        Uri uriAssemblyDirectory = new Uri(Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().CodeBase));
-        string assemblyDirectory = uriAssemblyDirectory.LocalPath;
+        Uri uriAssemblyDirectory = new Uri(System.Reflection.Assembly.GetExecutingAssembly().CodeBase);
+        string assemblyDirectory = Path.GetDirectoryName(uriAssemblyDirectory.LocalPath);
         StringBuilder stringBuilderArguments = new StringBuilder();
         stringBuilderArguments.Append(subdirectory);
         stringBuilderArguments.Append(" ");
@@ -730,8 +730,8 @@ namespace Symenex.Reports
         if (stringPath.Contains(@"\")) directoryPath = stringPath.Substring(0, stringPath.LastIndexOf(@"\"));
         if (!Directory.Exists(directoryPath))
         {
-          Uri path = new Uri(Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().CodeBase));
-          directoryPath = path.LocalPath;
+          Uri path = new Uri(System.Reflection.Assembly.GetExecutingAssembly().CodeBase);
+          directoryPath = Path.GetDirectoryName(path.LocalPath);
           DirectoryInfo directoryInfo = new DirectoryInfo(directoryPath);
           // remove leading slash from relative stringPath
           if (stringPath.StartsWith(@"\")) stringPath = stringPath.Remove(0, 1);
