@@ -76,6 +76,7 @@ namespace Symenex.Reports.Tests
                     using (ZipArchive archive = ZipFile.OpenRead(reportPath))
                     using (StreamReader reader = new StreamReader(archive.GetEntry("word/document.xml").Open()))
                     {
+                        Assert.Empty(Directory.GetDirectories(reportDirectory));
                         return reader.ReadToEnd();
                     }
                 }
