@@ -10,13 +10,6 @@ namespace Symenex.Reports.Tests
 {
     public class ReportHelpersTests
     {
-        private static string CreateFolder()
-        {
-            string folder = Path.Combine(Path.GetTempPath(), "Symenex.Reports.Tests", Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            return folder;
-        }
-
         private static string WriteTransform(string folder, string name, string body)
         {
             string path = Path.Combine(folder, name);
@@ -27,7 +20,7 @@ namespace Symenex.Reports.Tests
         [Fact]
         public void GetReportSourceReadsTheReportFileElseTheReportSource()
         {
-            string folder = CreateFolder();
+            string folder = TestAppData.NewFolder();
             bool isDocXamine = false;
 
             Assert.Equal("file.docx", Reports.GetReportSource(WriteTransform(folder, "both.xslt", "<docx:reportSource>source.xml</docx:reportSource><docx:reportFile>file.docx</docx:reportFile>"), ref isDocXamine));
@@ -44,7 +37,7 @@ namespace Symenex.Reports.Tests
         [Fact]
         public void ContextMenuHoldsOneItemPerMatchingFileAndReloadsInPlace()
         {
-            string folder = CreateFolder();
+            string folder = TestAppData.NewFolder();
             File.WriteAllText(Path.Combine(folder, "Custom One.xslt"), string.Empty);
             File.WriteAllText(Path.Combine(folder, "notes.txt"), string.Empty);
             object clicked = null;
@@ -71,7 +64,7 @@ namespace Symenex.Reports.Tests
         [Fact]
         public void ResolveFilePathParameterExpandsKeepsOrResolvesBesideTheLibrary()
         {
-            string folder = CreateFolder();
+            string folder = TestAppData.NewFolder();
             string transform = Path.Combine(folder, "Report.xslt");
             File.WriteAllText(transform, string.Empty);
             Environment.SetEnvironmentVariable("SYMENEX_REPORTS_TEST", folder);
