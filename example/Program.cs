@@ -1,11 +1,10 @@
 /*
  * Example: plays the host add-in's part and opens the reports dialog. It builds the stand-in
  * ExtensionWord over a stand-in Word document and results for a few data types, fills the report
- * rows that the dialog is built from, and shows the dialog on an STA thread.
+ * rows that the dialog is built from, and shows the dialog on its STA main thread.
  */
 using System;
 using System.Collections.Generic;
-using System.Threading;
 using Microsoft.Office.Interop.Word;
 using Symenex.IQ.Build;
 using Symenex.IQ.Extensions;
@@ -50,24 +49,13 @@ namespace Symenex.Reports.Example
                 }
             };
 
-            Exception failure = null;
-            Thread thread = new Thread(() =>
+            try
             {
-                try
-                {
-                    ReportsDialogHelper.ShowReportsDialog(extensionWord);
-                }
-                catch (Exception exception)
-                {
-                    failure = exception;
-                }
-            });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            thread.Join();
-            if (failure != null)
+                ReportsDialogHelper.ShowReportsDialog(extensionWord);
+            }
+            catch (Exception exception)
             {
-                Console.Error.WriteLine("The reports dialog could not be shown: " + failure.Message);
+                Console.Error.WriteLine("The reports dialog could not be shown: " + exception.Message);
                 return 1;
             }
 
