@@ -45,6 +45,19 @@ namespace Symenex.Reports.Tests
         }
 
         [Fact]
+        public void SaveBeforeAnyLoadWritesTheSettings()
+        {
+            TestAppData.UseNewFolder();
+            ReportsSettingsHelper helper = new ReportsSettingsHelper();
+            helper.ReportPaperSize = ReportsSettingsHelper.REPORTS_SETTINGS_PAGE_SIZE_A4;
+            helper.SaveReportsSettings();
+
+            ReportsSettingsHelper loaded = new ReportsSettingsHelper();
+            loaded.LoadReportsSettings();
+            Assert.Equal(ReportsSettingsHelper.REPORTS_SETTINGS_PAGE_SIZE_A4, loaded.ReportPaperSize);
+        }
+
+        [Fact]
         public void OnlyExactlyPortraitAndOneLoadAsPortraitAndOneLine()
         {
             TestAppData.UseNewFolder();

@@ -132,9 +132,12 @@ namespace Symenex.Reports.Helpers
                 var currentAssemblyLocation = new Uri(Assembly.GetExecutingAssembly().CodeBase);
                 var programDirectory = Path.GetDirectoryName(currentAssemblyLocation.LocalPath);
                 var userTermDataStorageFile = TermDefinitionStorage.USER_DATA_STORAGE_FILE;
-                // The existing user file is read first, so the four values are set into its
-                // current contents before the whole store is saved back.
-                termDefinitionStorage.ReadXml(userTermDataStorageFile.FullName);
+                // The user file, when it exists, is read first, so the four values are set into
+                // its current contents before the whole store is saved back.
+                if (userTermDataStorageFile.Exists)
+                {
+                    termDefinitionStorage.ReadXml(userTermDataStorageFile.FullName);
+                }
                 termDefinitionStorage.SetProperty(REPORTS_SETTINGS_PAPER_SIZE, ReportPaperSize);
                 termDefinitionStorage.SetProperty(REPORTS_SETTINGS_ORIENTATION, ReportOrientationStringValue);
                 termDefinitionStorage.SetProperty(REPORTS_SETTINGS_INCLUDE_NOTES, IncludeNotes.ToString());
