@@ -503,9 +503,9 @@ namespace Symenex.Reports
       xmlDocumentTransformFile.XmlResolver = null;
       xmlDocumentTransformFile.Load(stringTransformFilePath);
       XmlNamespaceManager manager = new XmlNamespaceManager(xmlDocumentTransformFile.NameTable);
-      if (xmlDocumentTransformFile.ChildNodes[1].Attributes != null)
+      if (xmlDocumentTransformFile.DocumentElement.Attributes != null)
       {
-        foreach (XmlAttribute namespaceAttribute in xmlDocumentTransformFile.ChildNodes[1].Attributes)
+        foreach (XmlAttribute namespaceAttribute in xmlDocumentTransformFile.DocumentElement.Attributes)
         {
           manager.AddNamespace(namespaceAttribute.LocalName, namespaceAttribute.InnerText);
         }

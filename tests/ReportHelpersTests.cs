@@ -32,6 +32,10 @@ namespace Symenex.Reports.Tests
             isDocXamine = false;
             Assert.Null(Reports.GetReportSource(WriteTransform(folder, "neither.xslt", "<xsl:template match=\"/\" />"), ref isDocXamine));
             Assert.False(isDocXamine);
+
+            string noDeclaration = WriteTransform(folder, "nodeclaration.xslt", "<docx:reportFile>file.docx</docx:reportFile>");
+            File.WriteAllLines(noDeclaration, File.ReadAllLines(noDeclaration).Skip(1));
+            Assert.Equal("file.docx", Reports.GetReportSource(noDeclaration, ref isDocXamine));
         }
 
         [Fact]
