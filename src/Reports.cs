@@ -189,7 +189,7 @@ namespace Symenex.Reports
         stringBuilderArguments.Append(" ");
         stringBuilderArguments.Append(string.Format("\"{0}\"", Path.GetFileName(GetDocumentName(_wordDocument))));
         stringBuilderArguments.Append(" ");
-        stringBuilderArguments.Append(reportType);
+        stringBuilderArguments.Append(string.Format("\"{0}\"", reportType));
         stringBuilderArguments.Append(" ");
         stringBuilderArguments.Append(string.Format("\"{0}\"", Path.Combine(_applicationWord.Path, "Winword.exe")));
         stringBuilderArguments.Append(" ");
@@ -197,7 +197,7 @@ namespace Symenex.Reports
         {
           foreach (ReportParameter parameter in parameters)
           {
-            stringBuilderArguments.Append(parameter.ParameterName + "#" + parameter.ParameterValue.ToString() + "|");
+            stringBuilderArguments.Append(parameter.ParameterName + "#" + string.Format("\"{0}\"", parameter.ParameterValue) + "|");
           }
         }
         else
@@ -422,6 +422,7 @@ namespace Symenex.Reports
               cpu = performanceCounterCpu.NextValue();
               System.Threading.Thread.Sleep(250);
             }
+            performanceCounterCpu.Dispose();
 
             #region take last word document and write table of content
             object pathToFile = stringTargetFilePath;

@@ -98,7 +98,7 @@ namespace Symenex.Reports.ViewModels
                 }
 
                 this.parentItem = value;
-                this.OnPropertyChanged("IsSelected");
+                this.OnPropertyChanged("ParentItem");
             }
         }
 
