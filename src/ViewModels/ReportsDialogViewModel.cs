@@ -213,10 +213,10 @@ namespace Symenex.Reports.ViewModels
 
             ReportParameter[] compRepParams = new ReportParameter[]
             {
-                new ReportParameter(){ ParameterName = "paperSize", ParameterValue = _settingsHelper.ReportPaperSize},
-                new ReportParameter(){ ParameterName = "orientation", ParameterValue = _settingsHelper.ReportOrientationStringValue },
-                new ReportParameter(){ ParameterName = "includeNotes", ParameterValue = _settingsHelper.IncludeNotes },
-                new ReportParameter(){ ParameterName = "numberOfLines", ParameterValue = _settingsHelper.NumberOfLinesIntValue }
+                new ReportParameter(){ ParameterName = ReportParameter.ParameterName_PaperSize, ParameterValue = _settingsHelper.ReportPaperSize},
+                new ReportParameter(){ ParameterName = ReportParameter.ParameterName_Orientation, ParameterValue = _settingsHelper.ReportOrientationStringValue },
+                new ReportParameter(){ ParameterName = ReportParameter.ParameterName_IncludeNotes, ParameterValue = _settingsHelper.IncludeNotes },
+                new ReportParameter(){ ParameterName = ReportParameter.ParameterName_NumberOfLines, ParameterValue = _settingsHelper.NumberOfLinesIntValue }
             };
 
             List<ReportData> reports = new List<ReportData>();
