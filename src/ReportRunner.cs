@@ -25,9 +25,9 @@ namespace Symenex.Reports
     private void CreateReportsAsynch(List<ReportData> reportDataList)
     {
       List<string> dataTypes = new List<string>();
-      foreach (ReportData kReportData in reportDataList)
+      foreach (ReportData reportData in reportDataList)
       {
-        dataTypes.AddRange(kReportData.DataTypes);
+        dataTypes.AddRange(reportData.DataTypes);
       }
 
       _extensionWord.ShowDefaultProgressBar();
@@ -35,10 +35,10 @@ namespace Symenex.Reports
       Dictionary<string, DataResultDated> report = _extensionWord.GetReportsData(dataTypes, listResultsToReset);
 
       _extensionWord.ProgressBarFinish();
-      foreach (ReportData kReportData in reportDataList)
+      foreach (ReportData reportData in reportDataList)
       {
-        Reports reports = new Reports(_extensionWord, report, kReportData.DataTypes);
-        reports.CreateReport(kReportData.ReportType, kReportData.ReportParameters, Dispatcher.CurrentDispatcher);
+        Reports reports = new Reports(_extensionWord, report, reportData.DataTypes);
+        reports.CreateReport(reportData.ReportType, reportData.ReportParameters, Dispatcher.CurrentDispatcher);
       }
 
       _extensionWord.ResetResultData(listResultsToReset);

@@ -632,11 +632,11 @@ namespace Symenex.Reports
           {
             if (pair.Value.DataResultData.Results.Count > 0)
             {
-              using (Dictionary<GroupWordsIQ, GroupWordsIQ>.Enumerator enumerator2 = pair.Value.DataResultData.Results.GetEnumerator())
+              using (Dictionary<GroupWordsIQ, GroupWordsIQ>.Enumerator enumerator = pair.Value.DataResultData.Results.GetEnumerator())
               {
-                while (enumerator2.MoveNext())
+                while (enumerator.MoveNext())
                 {
-                  CreatePageRequest(dictionaryPageRequest, enumerator2.Current.Value);
+                  CreatePageRequest(dictionaryPageRequest, enumerator.Current.Value);
                 }
               }
             }
