@@ -8,8 +8,6 @@
 #region Using Directives
 
 using System;
-using System.IO;
-using System.Reflection;
 using Symenex.IQ.Build;
 using Symenex.Reports.Enums;
 
@@ -90,8 +88,6 @@ namespace Symenex.Reports.Helpers
         {
             using (var termDefinitionStorage = new TermDefinitionStorage())
             {
-                var currentAssemblyLocation = new Uri(Assembly.GetExecutingAssembly().CodeBase);
-                var programDirectory = Path.GetDirectoryName(currentAssemblyLocation.LocalPath);
                 var userTermDataStorageFile = TermDefinitionStorage.USER_DATA_STORAGE_FILE;
                 // The user file is read when it exists. Otherwise the master file is read and
                 // saved as the user file, so later loads and saves use that copy. When neither
@@ -129,8 +125,6 @@ namespace Symenex.Reports.Helpers
         {
             using (var termDefinitionStorage = new TermDefinitionStorage())
             {
-                var currentAssemblyLocation = new Uri(Assembly.GetExecutingAssembly().CodeBase);
-                var programDirectory = Path.GetDirectoryName(currentAssemblyLocation.LocalPath);
                 var userTermDataStorageFile = TermDefinitionStorage.USER_DATA_STORAGE_FILE;
                 // The user file, when it exists, is read first, so the four values are set into
                 // its current contents before the whole store is saved back.
