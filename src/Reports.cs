@@ -309,10 +309,9 @@ namespace Symenex.Reports
 
         if (!string.IsNullOrEmpty(stringTransformFilePath))
         {
-          string transformFileUrl = stringTransformFilePath;
           XmlUrlResolver resolver = new XmlUrlResolver();
           resolver.Credentials = System.Net.CredentialCache.DefaultCredentials;
-          transform.Load(transformFileUrl, xsltSettings, resolver);
+          transform.Load(stringTransformFilePath, xsltSettings, resolver);
         }
         GenerateReport(reportType, stringFileName, stringApplicationPath, dataSource, argumentList, transform, Path.GetFileNameWithoutExtension(stringTransformFilePath));
       }
@@ -425,9 +424,8 @@ namespace Symenex.Reports
             performanceCounterCpu.Dispose();
 
             #region take last word document and write table of content
-            object pathToFile = stringTargetFilePath;
             var thread = new System.Threading.Thread(UpdateTableOfContent) { IsBackground = false };
-            thread.Start(pathToFile);
+            thread.Start(stringTargetFilePath);
             System.Threading.Thread.Sleep(500);
             #endregion take last word document and write table of content
           }
@@ -744,11 +742,10 @@ namespace Symenex.Reports
 
     public static string GetDocumentName(Document document)
     {
-      string documentName = null;
-      documentName = document.Name;
+      string documentName = document.Name;
       if (string.IsNullOrEmpty(documentName))
       {
-        string[] strings = (document.ActiveWindow.Caption as string).Split(new char[] { '-' }, StringSplitOptions.RemoveEmptyEntries);
+        string[] strings = document.ActiveWindow.Caption.Split(new char[] { '-' }, StringSplitOptions.RemoveEmptyEntries);
         documentName = strings[0].Trim();
       }
       return documentName;

@@ -27,7 +27,7 @@ namespace Microsoft.Office.Interop.Word
 
     public class Window
     {
-        public object Caption { get; set; }
+        public string Caption { get; set; }
     }
 
     public class TablesOfContents
